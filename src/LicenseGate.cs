@@ -13,7 +13,7 @@ namespace Simple.Workflow.Licensing
         private static readonly RegObject Reg = new RegObject();
 
         private static bool _checked;
-        private static LicenseOutcome _outcome;
+        private static LicenseOutcome _outcome = LicenseOutcome.Denied;
 
         /// <summary>The current license type; BadLicense until a check has run or when the check failed.</summary>
         public static LicenseType CurrentLicense { get; private set; } = LicenseType.BadLicense;
